@@ -2,7 +2,6 @@ using System;
 using Rhino;
 using Rhino.Commands;
 using Rhino.Input;
-using Rhino.Input.Custom;
 
 using System.Security.Cryptography;  // AES
 using System.IO; // file to stream
