@@ -13,11 +13,9 @@ namespace TerrainMesh.Tests
 
         RhinoDoc Start(string input)
         {
-            string points = Path.GetTempFileName();
-            File.WriteAllText(points, "0,0,0\n10,0,10\n0,10,0\n10,10,10\n");
             Console.SetIn(new StringReader(input));
             Console.SetOut(m_output);
-            return RhinoApp.Run(new[] { Path.Combine(AppContext.BaseDirectory, "TerrainMesh.dll"), points });
+            return RhinoApp.Run(new[] { Path.Combine(AppContext.BaseDirectory, "TerrainMesh.dll"), Path.Combine(AppContext.BaseDirectory, "points.txt") });
         }
 
         [Fact]
