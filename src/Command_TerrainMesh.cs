@@ -32,9 +32,9 @@ namespace TerrainMesh
                 System.Resources.ResourceManager resourceManager = new System.Resources.ResourceManager("ScriptCode", System.Reflection.Assembly.GetExecutingAssembly());
                 // GetString returns null if the resource is missing. DecryptString then throws
                 // instead of reaching the failure message below.
-                string ee = resourceManager.GetString("TerrainMesh");
+                string encryptedCode = resourceManager.GetString("TerrainMesh");
 
-                string code = DecryptString(ee);
+                string code = DecryptString(encryptedCode);
 
                 m_script = Rhino.Runtime.PythonScript.Create();
                 m_compiledCode = m_script.Compile(code);
