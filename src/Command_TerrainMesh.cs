@@ -1,11 +1,8 @@
 using System;
 using Rhino;
 using Rhino.Commands;
-using Rhino.Input;
 
 using System.Security.Cryptography;  // AES
-using System.IO; // file to stream
-using Rhino.Geometry;
 
 namespace TerrainMesh
 {
